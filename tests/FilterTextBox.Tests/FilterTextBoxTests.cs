@@ -132,4 +132,23 @@ public class FilterTextBoxTests
             Assert.True(onFocus);
         }
     }
+
+    [Fact]
+    public void PropertyGridSerializesOnlyChangedPropertiesAndResetsToTheConstructorsValue()
+    {
+        var fresh = new FilterTextBox();
+        foreach (var info in typeof(FilterTextBox).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+        {
+            if (info.GetCustomAttribute<DefaultValueAttribute>() == null)
+                continue;
+            var box = new FilterTextBox();
+            var property = TypeDescriptor.GetProperties(box)[info.Name];
+            var initial = property.GetValue(fresh);
+            Assert.False(property.ShouldSerializeValue(box), info.Name);
+            property.SetValue(box, initial is bool ? (object)!(bool)initial : initial + "x");
+            Assert.True(property.ShouldSerializeValue(box), info.Name);
+            property.ResetValue(box);
+            Assert.Equal(initial, property.GetValue(box));
+        }
+    }
 }

@@ -109,7 +109,7 @@ namespace System.Windows.Forms
 
         [System.ComponentModel.Category("Behavior")]
         [System.ComponentModel.Description("Message for tooltip. empty means default message")]
-        [System.ComponentModel.DefaultValue(false)]
+        [System.ComponentModel.DefaultValue("")]
         public string ToolTipMessage
         {
             get { return _ToolTipMessage; }
@@ -118,7 +118,7 @@ namespace System.Windows.Forms
 
         [System.ComponentModel.Category("Behavior")]
         [System.ComponentModel.Description("Title of tooltip when show error")]
-        [System.ComponentModel.DefaultValue(false)]
+        [System.ComponentModel.DefaultValue("Character Vertification")]
         public string ToolTipTitle
         {
             get { return _ToolTipTitle; }
