@@ -144,9 +144,7 @@ namespace System.Windows.Forms
             if (_AcceptsPunctuation && Char.IsPunctuation(e.KeyChar))
                 e.Handled = false;
 
-            char ch;
-
-            ch = e.KeyChar;
+            char ch = e.KeyChar;
 
             if (this.CharacterCasing == CharacterCasing.Upper)
                 ch = Char.ToUpper(ch);
